@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class HideAfterAnimation : MonoBehaviour {
+	public void Hide(){
+		gameObject.SetActive(false);
+	}
+}

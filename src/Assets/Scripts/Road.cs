@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Road : MonoBehaviour {
+	public Transform theHeadTransform;
+	public MeshFilter meshFilter;
+}
