@@ -557,6 +557,21 @@ public partial class CharacterManager : MonoBehaviour
         Die();
     }
 
+    public void Die()
+    {
+        if (isAlive == true)
+        {
+            isAlive = false;
+            for (int n = 0; n < RoadManager.laneCount; n++)
+            {
+                explodeParticles[n].transform.position = rigidBodies[n].transform.position;
+                explodeParticles[n].Play();
+                rigidBodies[n].gameObject.SetActive(false);
+            }
+            DieForReal();
+        }
+    }
+
     public void DieForReal()
     {
         SceneManager.revived = false;

@@ -60,6 +60,14 @@ public class IAPManager : MonoBehaviour {
 		CheckIAPStatus ();
 	}
 
+	public void Restore () {
+		SoomlaStore.RestoreTransactions ();
+	}
+
+	public void RemoveAds () {
+		StoreInventory.BuyItem (IAPItems.REMOVE_ADS.ItemId);
+	}
+
 	void CheckIAPStatus () {
 		if(StoreInventory.GetItemBalance (IAPItems.REMOVE_ADS.ItemId) >= 1){
 			Managers.adsManager.HideBanner();

@@ -224,6 +224,21 @@ public class LevelManager : MonoBehaviour {
 		return -999;
 	}
 
+	public void FinishLevel(){
+		finished = true;
+
+		currentLevel ++;
+		PlayerPrefs.SetInt ("CurrentLevel", currentLevel);
+
+		attempt = 0;
+		PlayerPrefs.SetInt ("Attempt", attempt);
+
+		finishTextAnim.SetTrigger ("Success");
+		Managers.characterManager.CheckUnlockableCharacters ();
+
+		StartCoroutine (LoadGameOverDelay ());
+	}
+
 	IEnumerator LoadGameOverDelay(){
 		yield return new WaitForSeconds (timeToLoadGameOver);
 

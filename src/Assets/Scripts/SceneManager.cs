@@ -145,6 +145,21 @@ public class SceneManager : MonoBehaviour
 
 	}
 
+	// Play and Replay buttons
+	public void Play()
+	{
+		gameState = "Scene";
+		CleanMenu();
+
+		if (menuCanvasAnim.gameObject.activeSelf)
+			HidePanel(menuCanvasAnim);
+		if (gameOverCanvasAnim.gameObject.activeSelf)
+			HidePanel(gameOverCanvasAnim);
+
+		StartCoroutine(MakeSureGUIDisplayed());
+		Init(0);
+	}
+
 	public void UpdateScore()
 	{	
 		score = Mathf.CeilToInt((Managers.characterManager.rigidBodies[0].transform.position.z - Managers.characterManager.startPosTransform.position.z) * scoreMult);
@@ -187,6 +202,15 @@ public class SceneManager : MonoBehaviour
 		{
 			gameState = "GameOver";
 			StartCoroutine(LoadGameOverDelay(0.168f));
+		}
+	}
+
+	public void LoadGameOver()
+	{
+		if (gameState == "Scene")
+		{
+			gameState = "GameOver";
+			StartCoroutine(LoadGameOverDelay(0.68f));
 		}
 	}
 
@@ -310,6 +334,20 @@ public class SceneManager : MonoBehaviour
 	#endregion
 
 	#region public Function
+
+	public void FollowFacebook()
+	{
+		wentToFBPage = true;
+		StartCoroutine(OpenFacebookWeb());
+		Managers.characterManager.UnlockFacebookCharacter();
+	}
+
+	public void FollowInstagram()
+	{
+		wentToInstagramPage = true;
+		Application.OpenURL("https://www.instagram.com/telbetorgames/");
+		Managers.characterManager.UnlockInstagramCharacter();
+	}
 
 	public void HideReward()
 	{
