@@ -331,7 +331,8 @@ public class GameScene
 	// The game state and the texts on screen.
 	public string Screen()
 	{
-		StringBuilder screen = new StringBuilder("[" + SceneManager.gameState + "]");
+		StringBuilder screen = new StringBuilder("[" + SceneManager.gameState + "] buttons: ");
+		screen.Append(string.Join(" ", buttons.Values.Where(button => button.gameObject.activeInHierarchy).Select(button => button.name)));
 		foreach (Text text in texts)
 		{
 			if (text.gameObject.activeInHierarchy && text.text != "") screen.Append("\n  " + text.name + ": " + text.text.Replace("\n", " / "));

@@ -10,6 +10,7 @@ public static class Play
 	{
 		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "runner-tests-playerprefs.txt");
 		PlayerPrefs.DeleteAll();
+		UnityEngine.Random.InitState(1);
 		return Restart(setUp);
 	}
 
