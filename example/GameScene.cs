@@ -51,8 +51,8 @@ public class GameScene
 		Btn("Play", menu, sceneManager.Play);
 		Btn("Replay", gameOver, sceneManager.Play);
 		Btn("Leaderboard", null, gameCenterManager.ShowGameCenter);
-		Btn("Restore", menu, iapManager.Restore);
-		Btn("RemoveAds", menu, iapManager.RemoveAds);
+		Btn("Restore", null, iapManager.Restore);
+		Btn("RemoveAds", null, iapManager.RemoveAds);
 		UnityAction[] jumps = { characterManager.Jump00, characterManager.Jump01, characterManager.Jump02, characterManager.Jump03 };
 
 		// sounds and themes
@@ -72,6 +72,7 @@ public class GameScene
 		sceneManager.sceneCanvasAnim = scene.gameObject.AddComponent<Animator>();
 		sceneManager.gameOverCanvasAnim = gameOver.gameObject.AddComponent<Animator>();
 		sceneManager.instructionAnim = Anim("instruction", scene);
+		sceneManager.instructionAnim.gameObject.AddComponent<HideAfterAnimation>();
 		sceneManager.sceneScoreText = Label("sceneScoreText", scene);
 		sceneManager.gameOverScoreText = Label("gameOverScoreText", gameOver);
 		sceneManager.newBestText = Label("newBestText", gameOver);
@@ -83,9 +84,10 @@ public class GameScene
 		sceneManager.shopAnim = shop.gameObject.AddComponent<Animator>();
 		sceneManager.settingMenuAnim = Anim("settingMenu", menu);
 		sceneManager.revivePanelAnim = Anim("revivePanel", scene);
+		sceneManager.revivePanelAnim.gameObject.AddComponent<RevivePanel>();
 		sceneManager.shopManager = shopManager;
 		iapManager.restoreTextAnim = Anim("restoreTextAnim", menu);
-		iapManager.restoreText = Label("restoreText", menu);
+		iapManager.restoreText = Label("restoreText", null);
 
 		// level manager
 		string levels = Path.Combine(AppContext.BaseDirectory, "Levels");
@@ -263,10 +265,9 @@ public class GameScene
 	{
 		GameObject wall = Prefab("wall");
 		Wall component = wall.AddComponent<Wall>();
-		component.anim = wall.AddComponent<Animator>();
 		component.trapTriggerCollider = Box(wall, new Vector3(0, 1, -4), new Vector3(1, 2, 6), true);
 		component.theHeadTransform = Obj("head", wall.transform, Vector3.forward).transform;
-		DeadZone(wall.transform, Vector3.zero, new Vector3(0, 0.75f, 0.5f), new Vector3(1, 1.5f, 1));
+		component.anim = RisesAndSinks(DeadZone(wall.transform, Vector3.zero, new Vector3(0, 0.75f, 0.5f), new Vector3(1, 1.5f, 1)));
 		return component;
 	}
 
@@ -312,8 +313,8 @@ public class GameScene
 		GameObject trigger = Obj("laneChangerTrigger", laneChangerObj.transform);
 		Box(trigger, new Vector3(0, 1, 0.1f), new Vector3(1, 2, 0.2f), true);
 		trigger.AddComponent<LaneChangerTrigger>().theLaneChanger = laneChanger;
-		laneChanger.spikeAnim00 = DeadZone(laneChangerObj.transform, Vector3.forward * 0.6f, new Vector3(0, 0.4f, 0.5f), new Vector3(1, 0.8f, 0.05f)).AddComponent<Animator>();
-		laneChanger.spikeAnim01 = DeadZone(laneChangerObj.transform, Vector3.forward * 0.6f, new Vector3(0, 0.4f, 0.5f), new Vector3(1, 0.8f, 0.05f)).AddComponent<Animator>();
+		laneChanger.spikeAnim00 = RisesAndSinks(DeadZone(laneChangerObj.transform, Vector3.forward * 0.6f, new Vector3(0, 0.4f, 0.5f), new Vector3(1, 0.8f, 0.05f)));
+		laneChanger.spikeAnim01 = RisesAndSinks(DeadZone(laneChangerObj.transform, Vector3.forward * 0.6f, new Vector3(0, 0.4f, 0.5f), new Vector3(1, 0.8f, 0.05f)));
 		return laneChanger;
 	}
 
@@ -337,6 +338,11 @@ public class GameScene
 		{
 			if (text.gameObject.activeInHierarchy && text.text != "") screen.Append("\n  " + text.name + ": " + text.text.Replace("\n", " / "));
 		}
+		CharacterManager characters = Managers.characterManager;
+		screen.Append("\n  looks: ball " + characters.meshFilters[0].mesh.name + ", road " + Managers.roadManager.roadPrefab.meshFilter.mesh.name + ", trail " + characters.trailMaterial.mainTexture.name);
+		if (Managers.adsManager.bannerShown) screen.Append("\n  banner ad up; interstitials shown: " + Managers.adsManager.interstitialShownCount);
+		if (Application.openedURL != null) screen.Append("\n  browser: " + Application.openedURL);
+		foreach (KeyValuePair<string, long> score in Social.scores) screen.Append("\n  leaderboard " + score.Key + ": " + score.Value);
 		return screen.ToString();
 	}
 
@@ -374,6 +380,14 @@ public class GameScene
 		Box(deadZone, center, size, true);
 		deadZone.AddComponent<DeadZone>();
 		return deadZone;
+	}
+
+	// The clips of a wall or a spike: "Appear" and "FastAppear" raise it above the road, "Disappear" and "FastDisappear" sink it.
+	static Animator RisesAndSinks(GameObject obstacle)
+	{
+		Animator anim = obstacle.AddComponent<Animator>();
+		anim.clips = (animator, trigger) => animator.GetComponent<Collider>().enabled = !trigger.EndsWith("Disappear");
+		return anim;
 	}
 
 	static Animator Anim(string name, Transform parent) { return Obj(name, parent).AddComponent<Animator>(); }

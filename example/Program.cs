@@ -2,6 +2,8 @@
 //   tap X Y        a touch on the screen (1080 x 1920) in the next frame
 //   press NAME     a button on screen
 //   wait SECONDS   frames run
+//   event OBJECT METHOD   an animation event: the method called on the object's behaviours
+//   capture        a screen capture; promotion: the promotion call into Android
 // After each line it prints the game state and the texts on screen. An optional argument seeds the game's Random.
 using System;
 using System.Globalization;
@@ -35,9 +37,23 @@ public static class Program
 			{
 				PlayerLoop.Run(numbers[0]);
 			}
+			else if (words[0] == "event" && argument.Split(' ').Length == 2 && GameObject.Find(argument.Split(' ')[0]) != null)
+			{
+				GameObject.Find(argument.Split(' ')[0]).SendMessage(argument.Split(' ')[1]);
+			}
+			else if (words[0] == "capture")
+			{
+				Texture2D capture = ScreenCapture.Capture();
+				Console.WriteLine("captured " + capture.width + " x " + capture.height);
+			}
+			else if (words[0] == "promotion")
+			{
+				TelbetorPromotionAndroid.Show();
+				Console.WriteLine("Android static calls: " + string.Join(", ", AndroidJavaClass.staticCalls));
+			}
 			else
 			{
-				Console.WriteLine("lines: tap X Y | press NAME | wait SECONDS");
+				Console.WriteLine("lines: tap X Y | press NAME | wait SECONDS | event OBJECT METHOD | capture | promotion");
 				continue;
 			}
 			Console.WriteLine(scene.Screen());

@@ -6,8 +6,15 @@ namespace UnityEngine
 	{
 		public string lastTrigger;
 		public float normalizedTime;
+		// What the scene's clips do to the objects when a trigger starts them, set by the scene: nothing is animated here.
+		public System.Action<Animator, string> clips;
 
-		public void SetTrigger(string name) { lastTrigger = name; }
+		public void SetTrigger(string name)
+		{
+			lastTrigger = name;
+			if (clips != null) clips(this, name);
+		}
+
 		public void Play(int stateNameHash, int layer, float normalizedTime) { this.normalizedTime = normalizedTime; }
 	}
 

@@ -156,6 +156,15 @@ namespace UnityEngine
 			return null;
 		}
 
+		// Calls the method on every behaviour of the object, as animation events do.
+		public void SendMessage(string methodName)
+		{
+			foreach (Component component in components.ToArray())
+			{
+				if (component is MonoBehaviour) PlayerLoop.Call((MonoBehaviour)component, methodName);
+			}
+		}
+
 		// The first active object in the scene with this name.
 		public static GameObject Find(string name)
 		{
