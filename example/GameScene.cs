@@ -277,22 +277,23 @@ public class GameScene
 		noJump.transform.localScale = new Vector3(1, 1, 4);
 		NoJump component = noJump.AddComponent<NoJump>();
 		component.theHeadTransform = Obj("head", noJump.transform, Vector3.forward).transform;
-		DeadZone(noJump.transform, Vector3.zero, new Vector3(0, 2.6f, 0.5f), new Vector3(1, 2.8f, 1));
+		DeadZone(noJump.transform, Vector3.zero, new Vector3(0, 2.6f, -0.5f), new Vector3(1, 2.8f, 1));
 		return component;
 	}
 
-	// The key wall spans every lane (Key.SetUp widens it); the two keys lie on the road before it.
+	// The key wall spans every lane (Key.SetUp widens it); the two keys lie on the road before it. RoadManager recycles the key,
+	// the no-jump zone and the lane changer once the camera is past their own place, so each stands at its far end.
 	Key KeyPrefab()
 	{
 		GameObject keyObj = Prefab("key");
 		Key key = keyObj.AddComponent<Key>();
 		key.anim = keyObj.AddComponent<Animator>();
-		key.wallTransform = DeadZone(keyObj.transform, Vector3.forward * 10, new Vector3(0, 1.5f, 0.5f), new Vector3(1 / 5.468f, 3, 1)).transform;
+		key.wallTransform = DeadZone(keyObj.transform, Vector3.zero, new Vector3(0, 1.5f, -0.5f), new Vector3(1 / 5.468f, 3, 1)).transform;
 		key.wallCollider = key.wallTransform.GetComponent<Collider>();
 		UnlockKey[] keys = new UnlockKey[2];
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject unlockKey = Obj("unlockKey" + i, Obj("keyHolder" + i, keyObj.transform, Vector3.forward * 4).transform);
+			GameObject unlockKey = Obj("unlockKey" + i, Obj("keyHolder" + i, keyObj.transform, Vector3.back * 6).transform);
 			Box(unlockKey, new Vector3(0, 0.5f, 0), new Vector3(0.8f, 0.8f, 0.8f), true);
 			keys[i] = unlockKey.AddComponent<UnlockKey>();
 			keys[i].anim = unlockKey.AddComponent<Animator>();
@@ -311,10 +312,10 @@ public class GameScene
 		LaneChanger laneChanger = laneChangerObj.AddComponent<LaneChanger>();
 		laneChanger.theHeadTransform = Obj("head", laneChangerObj.transform, Vector3.forward).transform;
 		GameObject trigger = Obj("laneChangerTrigger", laneChangerObj.transform);
-		Box(trigger, new Vector3(0, 1, 0.1f), new Vector3(1, 2, 0.2f), true);
+		Box(trigger, new Vector3(0, 1, -0.5f), new Vector3(1, 2, 0.2f), true);
 		trigger.AddComponent<LaneChangerTrigger>().theLaneChanger = laneChanger;
-		laneChanger.spikeAnim00 = RisesAndSinks(DeadZone(laneChangerObj.transform, Vector3.forward * 0.6f, new Vector3(0, 0.4f, 0.5f), new Vector3(1, 0.8f, 0.05f)));
-		laneChanger.spikeAnim01 = RisesAndSinks(DeadZone(laneChangerObj.transform, Vector3.forward * 0.6f, new Vector3(0, 0.4f, 0.5f), new Vector3(1, 0.8f, 0.05f)));
+		laneChanger.spikeAnim00 = RisesAndSinks(DeadZone(laneChangerObj.transform, Vector3.zero, new Vector3(0, 0.4f, -0.05f), new Vector3(1, 0.8f, 0.05f)));
+		laneChanger.spikeAnim01 = RisesAndSinks(DeadZone(laneChangerObj.transform, Vector3.zero, new Vector3(0, 0.4f, -0.05f), new Vector3(1, 0.8f, 0.05f)));
 		return laneChanger;
 	}
 

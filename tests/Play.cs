@@ -22,6 +22,33 @@ public static class Play
 		return scene;
 	}
 
+	// A scene whose level 1 is a level file of the test's own.
+	public static GameScene Level(string level)
+	{
+		return NewScene(scene => Find<LevelManager>("levelManager").levelInfo[1] = new TextAsset(level));
+	}
+
+	// That scene, a moment into a run: the first obstacles are spawned.
+	public static GameScene Started(string level)
+	{
+		GameScene scene = Level(level);
+		scene.Press("Play");
+		PlayerLoop.Run(0.2f);
+		return scene;
+	}
+
+	public static bool GameOverShown()
+	{
+		return SceneManager.gameState == "GameOver" && Managers.sceneManager.gameOverCanvasAnim.lastTrigger == "Show";
+	}
+
+	// Plays a run from Play to the game over panel, jumping where needed or not at all; the panel's second line.
+	public static string Run(GameScene scene, bool jump)
+	{
+		scene.Press("Play");
+		return Until(GameOverShown, 20, jump ? scene : null) ? scene.Text("newBestText").text : "no game over";
+	}
+
 	public static T Find<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }
 
 	// Runs frames until the condition holds, jumping where a player would; false if the time runs out first.

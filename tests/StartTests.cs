@@ -6,11 +6,6 @@ public class StartTests
 {
 	static CharacterManager Characters { get { return Managers.characterManager; } }
 
-	static bool GameOverShown()
-	{
-		return SceneManager.gameState == "GameOver" && Managers.sceneManager.gameOverCanvasAnim.lastTrigger == "Show";
-	}
-
 	[Fact]
 	public void LaunchShowsTheMenuAndARestartKeepsTheProgress()
 	{
@@ -79,7 +74,7 @@ public class StartTests
 	{
 		GameScene scene = Play.NewScene();
 		scene.Press("Play");
-		Assert.True(Play.Until(() => GameOverShown(), 10));
+		Assert.True(Play.Until(() => Play.GameOverShown(), 10));
 		Assert.Equal("LEVEL 1", scene.Text("gameOverScoreText").text);
 		Assert.Equal(CharacterManager.completedPercentage + " %", scene.Text("newBestText").text);
 		Assert.InRange(CharacterManager.completedPercentage, 1, 99);
@@ -95,11 +90,12 @@ public class StartTests
 	{
 		GameScene scene = Play.NewScene();
 		scene.Press("Play");
-		Assert.True(Play.Until(() => GameOverShown(), 20, scene));
+		Assert.True(Play.Until(() => Play.GameOverShown(), 20, scene));
 		Assert.Equal("LEVEL 1", scene.Text("gameOverScoreText").text);
 		Assert.Equal("COMPLETED", scene.Text("newBestText").text);
 		Assert.Equal("NEXT LEVEL", scene.Text("btnReplayText").text);
 		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevel"));
+		Assert.Equal(1, PlayerPrefs.GetInt("CharacterUnlocked1"));
 		Assert.True(scene.Press("Replay"));
 		Assert.Equal(2, LevelManager.currentLevel);
 		Assert.Equal(150, LevelManager.distanceToFinishLevel);
@@ -127,7 +123,7 @@ public class StartTests
 		{
 			Assert.True(scene.Press(attempt == 0 ? "Play" : "Replay"));
 			Assert.Equal(21.4f, RoadManager.maxObstacleDistance, 3);
-			Assert.True(Play.Until(() => GameOverShown(), 20));
+			Assert.True(Play.Until(() => Play.GameOverShown(), 20));
 		}
 		scene.Press("Replay");
 		Assert.Equal(25.4f, RoadManager.maxObstacleDistance, 3);
