@@ -314,8 +314,9 @@ public class GameScene
 		GameObject trigger = Obj("laneChangerTrigger", laneChangerObj.transform);
 		Box(trigger, new Vector3(0, 1, -0.5f), new Vector3(1, 2, 0.2f), true);
 		trigger.AddComponent<LaneChangerTrigger>().theLaneChanger = laneChanger;
-		laneChanger.spikeAnim00 = RisesAndSinks(DeadZone(laneChangerObj.transform, Vector3.zero, new Vector3(0, 0.4f, -0.05f), new Vector3(1, 0.8f, 0.05f)));
-		laneChanger.spikeAnim01 = RisesAndSinks(DeadZone(laneChangerObj.transform, Vector3.zero, new Vector3(0, 0.4f, -0.05f), new Vector3(1, 0.8f, 0.05f)));
+		Func<Animator> spike = () => RisesAndSinks(DeadZone(laneChangerObj.transform, Vector3.zero, new Vector3(0, 0.4f, -0.05f), new Vector3(1, 0.8f, 0.05f)));
+		laneChanger.spikeAnim00 = spike();
+		laneChanger.spikeAnim01 = spike();
 		return laneChanger;
 	}
 

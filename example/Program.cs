@@ -23,7 +23,8 @@ public static class Program
 			string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) continue;
 			string argument = words.Length > 1 ? words[1] : "";
-			float[] numbers = Array.ConvertAll(argument.Split(' ', StringSplitOptions.RemoveEmptyEntries), word => float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out float number) ? number : float.NaN);
+			string[] parts = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			float[] numbers = Array.ConvertAll(parts, word => float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out float number) ? number : float.NaN);
 			if (words[0] == "tap" && numbers.Length == 2 && !float.IsNaN(numbers[0] + numbers[1]))
 			{
 				scene.Tap(numbers[0], numbers[1]);
@@ -37,9 +38,9 @@ public static class Program
 			{
 				PlayerLoop.Run(numbers[0]);
 			}
-			else if (words[0] == "event" && argument.Split(' ').Length == 2 && GameObject.Find(argument.Split(' ')[0]) != null)
+			else if (words[0] == "event" && parts.Length == 2 && GameObject.Find(parts[0]) != null)
 			{
-				GameObject.Find(argument.Split(' ')[0]).SendMessage(argument.Split(' ')[1]);
+				GameObject.Find(parts[0]).SendMessage(parts[1]);
 			}
 			else if (words[0] == "capture")
 			{

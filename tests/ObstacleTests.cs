@@ -9,6 +9,16 @@ public class ObstacleTests
 		return Managers.characterManager.rigidBodies.First(ball => ball.gameObject.activeSelf && ball.transform.position.x == obstacle.transform.position.x);
 	}
 
+	// The ball on the obstacle's lane jumps once it is nearer than `reach` to the obstacle's place; the game over panel's second line.
+	static string JumpNear(GameScene scene, Component obstacle, float reach)
+	{
+		Rigidbody ball = BallOnLaneOf(obstacle);
+		Assert.True(Play.Until(() => obstacle.transform.position.z - ball.transform.position.z < reach, 5));
+		scene.Press("Jump" + System.Array.IndexOf(Managers.characterManager.rigidBodies, ball));
+		Assert.True(Play.Until(Play.GameOverShown, 5));
+		return scene.Text("newBestText").text;
+	}
+
 	[Fact]
 	public void ABallOverAGapFallsUnlessItJumps()
 	{
@@ -44,12 +54,8 @@ public class ObstacleTests
 
 		scene = Play.Started("KEY: 1\nLANE COUNT: 2\nLENGTH: 60");
 		key = RoadManager.usingKeys.Single();
-		int lane = System.Array.IndexOf(Managers.characterManager.rigidBodies, BallOnLaneOf(key.key00));
-		Assert.True(Play.Until(() => key.key00.transform.position.z - Managers.characterManager.rigidBodies[lane].transform.position.z < 2, 5));
-		scene.Press("Jump" + lane);
-		Assert.True(Play.Until(Play.GameOverShown, 5));
+		Assert.EndsWith("%", JumpNear(scene, key.key00, 2));
 		Assert.True(key.key00.isActive);
-		Assert.EndsWith("%", scene.Text("newBestText").text);
 	}
 
 	[Fact]
@@ -58,12 +64,7 @@ public class ObstacleTests
 		Assert.Equal("COMPLETED", Play.Run(Play.Level("NO JUMP: 1\nLANE COUNT: 2\nLENGTH: 60"), false));
 
 		GameScene scene = Play.Started("NO JUMP: 1\nLANE COUNT: 2\nLENGTH: 60");
-		NoJump noJump = RoadManager.usingNoJumps.Single();
-		Rigidbody ball = BallOnLaneOf(noJump);
-		Assert.True(Play.Until(() => ball.transform.position.z > noJump.transform.position.z - 3.5f, 5));
-		scene.Press("Jump" + System.Array.IndexOf(Managers.characterManager.rigidBodies, ball));
-		Assert.True(Play.Until(Play.GameOverShown, 5));
-		Assert.EndsWith("%", scene.Text("newBestText").text);
+		Assert.EndsWith("%", JumpNear(scene, RoadManager.usingNoJumps.Single(), 3.5f));
 	}
 
 	[Fact]
