@@ -199,7 +199,7 @@ public class LevelManager : MonoBehaviour {
 			if(content[i].Contains (paramName)){
 				string paramLine = content[i];
 				
-				int theParam = int.Parse (Regex.Match (paramLine.Replace (paramName, "Replaced"), @"[-+]?\d+").Value);
+				int theParam = int.Parse (Regex.Match (paramLine.Replace (paramName, "Replaced"), @"[-+]?\d+").Value, CultureInfo.InvariantCulture);
 				
 				return theParam;
 			}
@@ -213,7 +213,7 @@ public class LevelManager : MonoBehaviour {
 			if(content[i].Contains (paramName)){
 				string paramLine = content[i];
 				
-				float theParam = (float)double.Parse (Regex.Match (paramLine.Replace (paramName, "Replaced"), @"[-+]?\d+.?\d+").Value, NumberStyles.AllowDecimalPoint);
+				float theParam = (float)double.Parse (Regex.Match (paramLine.Replace (paramName, "Replaced"), @"[-+]?\d*\.?\d+").Value, NumberStyles.Float, CultureInfo.InvariantCulture);
 				
 				if(theParam < 999){
 					return theParam;
