@@ -509,7 +509,7 @@ public class RoadManager : MonoBehaviour
 
 		switch (currentObstacleType)
 		{
-			case 1:
+			case GAP:
 			{
 				
 				currentPoses[currentObstacleLane] += Vector3.forward * CharacterManager.jumpDistance * gapByJumpDistance;
@@ -517,34 +517,34 @@ public class RoadManager : MonoBehaviour
 				break;
 			}
 
-			case 2:
+			case WALL:
 			{
 				
 				SpawnWall(WALL, currentObstacleLane);
 				break;
 			}
 
-			case 3:
+			case MOVING_WALL:
 			{
 				
 				SpawnWall(MOVING_WALL, currentObstacleLane);
 				break;		
 			}
 
-			case 4:
+			case KEY:
 			{
 				
 				SpawnKey();
 				break;
 			}
 
-			case 5:
+			case NOJUMP:
 			{
 				SpawnNoJump(currentObstacleLane);
 				break;	
 			}
 
-			case 6:
+			case LANECHANGER:
 			{
 				SpawnLaneChanger(currentObstacleLane);
 				break;				
@@ -628,7 +628,7 @@ public class RoadManager : MonoBehaviour
 
 				switch (currentObstacleType)
 				{
-					case 1:
+					case GAP:
 					{
 						
 						currentPoses[currentObstacleLane2] += Vector3.forward * CharacterManager.jumpDistance * gapByJumpDistance;
@@ -636,21 +636,21 @@ public class RoadManager : MonoBehaviour
 						break;
 					}
 
-					case 2:
+					case WALL:
 					{
 						
 						SpawnWall(WALL, currentObstacleLane2);
 						break;
 					}
 
-					case 3:
+					case MOVING_WALL:
 					{
 						
 						SpawnWall(MOVING_WALL, currentObstacleLane2);
 						break;		
 					}
 
-					case 5:
+					case NOJUMP:
 					{
 						SpawnNoJump(currentObstacleLane2);
 						break;	
