@@ -329,7 +329,7 @@ public partial class CharacterManager : MonoBehaviour
                     {
                         if (Input.touches[n].phase == TouchPhase.Began)
                         {
-                            if (Physics.Raycast(Camera.main.ScreenPointToRay((Vector3)Input.touches[n].position), out rayHit, 68f, rayCastLayerMaskPad))
+                            if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.touches[n].position), out rayHit, 68f, rayCastLayerMaskPad))
                             {
                                 switch (rayHit.collider.name)
                                 {

@@ -25,7 +25,7 @@ public class GameCenterManager : MonoBehaviour {
 				AuthenticateUser();
 			}
 			else{
-				Social.ReportScore ((long)PlayerPrefs.GetInt ("CurrentLevel"), leaderboardID, null);
+				Social.ReportScore (PlayerPrefs.GetInt ("CurrentLevel"), leaderboardID, null);
 				PlayGamesPlatform.Instance.LoadScores(leaderboardID, null);
 				
 				Social.LoadScores(leaderboardID, null);
@@ -38,7 +38,7 @@ public class GameCenterManager : MonoBehaviour {
 	
 	void ProcessAuthentication (bool success) {
 		if (success) {
-			Social.ReportScore ((long)PlayerPrefs.GetInt ("CurrentLevel"), leaderboardID, null);
+			Social.ReportScore (PlayerPrefs.GetInt ("CurrentLevel"), leaderboardID, null);
 			PlayGamesPlatform.Instance.LoadScores(leaderboardID, null);
 			
 			Social.LoadScores(leaderboardID, null);

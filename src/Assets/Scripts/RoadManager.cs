@@ -384,7 +384,7 @@ public class RoadManager : MonoBehaviour
 		}
 		else
 		{
-			currentWall = (Instantiate(wallPrefab, Vector3.zero, Quaternion.identity) as Wall).GetComponent<Wall>();
+			currentWall = Instantiate(wallPrefab, Vector3.zero, Quaternion.identity).GetComponent<Wall>();
 			usingWalls.Add(currentWall);
 			allWalls.Add(currentWall);
 			currentWall.transform.localScale = Vector3.right * laneWidth + Vector3.up + Vector3.forward * currentWall.transform.localScale.z;
@@ -420,7 +420,7 @@ public class RoadManager : MonoBehaviour
 		}
 		else
 		{
-			currentKey = (Instantiate(keyPrefab, Vector3.zero, Quaternion.identity) as Key).GetComponent<Key>();
+			currentKey = Instantiate(keyPrefab, Vector3.zero, Quaternion.identity).GetComponent<Key>();
 			allKeys.Add(currentKey);
 			usingKeys.Add(currentKey);
 		}
@@ -454,7 +454,7 @@ public class RoadManager : MonoBehaviour
 		}
 		else
 		{
-			currentNoJump = (Instantiate(noJumpPrefab, Vector3.zero, Quaternion.identity) as NoJump).GetComponent<NoJump>();
+			currentNoJump = Instantiate(noJumpPrefab, Vector3.zero, Quaternion.identity).GetComponent<NoJump>();
 			allNoJumps.Add(currentNoJump);
 			usingNoJumps.Add(currentNoJump);
 			currentNoJump.transform.localScale = Vector3.right * laneWidth + Vector3.up + Vector3.forward * currentNoJump.transform.localScale.z;
@@ -476,7 +476,7 @@ public class RoadManager : MonoBehaviour
 		}
 		else
 		{
-			currentLaneChanger = (Instantiate(laneChangerPrefab, Vector3.zero, Quaternion.identity) as LaneChanger).GetComponent<LaneChanger>();
+			currentLaneChanger = Instantiate(laneChangerPrefab, Vector3.zero, Quaternion.identity).GetComponent<LaneChanger>();
 			usingLaneChangers.Add(currentLaneChanger);
 			allLaneChangers.Add(currentLaneChanger);
 			currentLaneChanger.transform.localScale = Vector3.right * laneWidth + Vector3.up + Vector3.forward * currentLaneChanger.transform.localScale.z;
@@ -724,7 +724,7 @@ public class RoadManager : MonoBehaviour
 		}
 		else
 		{
-			currentRoads[id] = (Instantiate(roadPrefab, Vector3.zero, Quaternion.identity) as Road).GetComponent<Road>();
+			currentRoads[id] = Instantiate(roadPrefab, Vector3.zero, Quaternion.identity).GetComponent<Road>();
 			usingRoads.Add(currentRoads[id]);
 			allRoads.Add(currentRoads[id]);
 		}
