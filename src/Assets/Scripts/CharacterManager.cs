@@ -230,7 +230,7 @@ public partial class CharacterManager : MonoBehaviour
             }
             if (slowingDown == false)
             {
-                slowingDown = IsSafe(-1) ? false : true;
+                slowingDown = !IsSafe(-1);
                 if (slowingDown == false)
                 {
                     if (speed < endSpeed) speed += speedStep * Time.deltaTime;
