@@ -18,7 +18,7 @@ public class AdsManager : MonoBehaviour {
 		interstitialLoaded = true;
 	}
 
-	public void FetchIncentivezedAd(){
+	public void FetchIncentivizedAd(){
 		incentivizedLoaded = true;
 	}
 
@@ -30,7 +30,7 @@ public class AdsManager : MonoBehaviour {
 		return incentivizedLoaded;
 	}
 
-	public bool IsIncetivizedReady(){
+	public bool IsIncentivizedReady(){
 		return HasIncentivizedAds ();
 	}
 

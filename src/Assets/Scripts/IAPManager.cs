@@ -14,7 +14,7 @@ public class IAPManager : MonoBehaviour {
 		StoreEvents.OnItemPurchased += PurchaseCallback;
 		StoreEvents.OnRestoreTransactionsFinished += RestoreTransactionsCallback;
 		StoreEvents.OnMarketPurchase += onMarketPurchase;
-		StoreEvents.OnSoomlaStoreInitialized += onSoomlaStoreIntitialized;
+		StoreEvents.OnSoomlaStoreInitialized += onSoomlaStoreInitialized;
 		
 		SoomlaStore.Initialize (new IAPItems());
 		switch(Application.systemLanguage){
@@ -52,7 +52,7 @@ public class IAPManager : MonoBehaviour {
 		}
 	}
 	
-	void onSoomlaStoreIntitialized(){
+	void onSoomlaStoreInitialized(){
 		
 	}
 	

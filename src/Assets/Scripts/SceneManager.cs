@@ -258,7 +258,7 @@ public class SceneManager : MonoBehaviour
 
 		if (!Managers.adsManager.HasIncentivizedAds())
 		{	
-			Managers.adsManager.FetchIncentivezedAd();					
+			Managers.adsManager.FetchIncentivizedAd();					
 		}
 
 		if (PlayerPrefs.GetInt("RemoveAds") == 0)
@@ -279,7 +279,7 @@ public class SceneManager : MonoBehaviour
 			{
 				Managers.adsManager.ShowInterstitialAds();
 			}
-			else if (Managers.adsManager.IsIncetivizedReady() && lastVideoBtnShownSession >= 4)
+			else if (Managers.adsManager.IsIncentivizedReady() && lastVideoBtnShownSession >= 4)
 			{
 				btnVideoAdsOutsideObj.SetActive(true);
 				lastVideoBtnShownSession = 0;
